@@ -71,7 +71,7 @@ namespace GeoGraphLibrary.Comparison
 					float zzjs = this.owner.GetY(Convert.ToSingle(row["zzjs"]));
 					CsSymbol symbol = this.group.SearchExplainSymbol(row["jsjg"].ToString());
 					RectangleF rc;
-					if (this.explainDraw == ExplainDrawMode.ClipDraw)
+					if (this.explainDraw == ExplainDrawMode.NormalDraw)
 					{
 						rc = new RectangleF(0.0f, qsjs, this.Width, zzjs-qsjs);
 						symbol.Draw(g, rc, this.symbolHeight, 0);

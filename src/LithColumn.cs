@@ -11,10 +11,6 @@ using System.Runtime.Serialization;
 using CsSymbolLibrary;
 using CsSymbolLibrary.Style;
 
-using MixCsLibrary;
-using MixCsLibrary.General;
-using GeoGraphLibrary.Editing;
-using GeoGraphLibrary.Data;
 
 namespace GeoGraphLibrary.Comparison
 {
@@ -753,6 +749,21 @@ namespace GeoGraphLibrary.Comparison
 			}
 
 			return tColor;
+		}
+
+		/// <summary>
+		/// 按颜色字符串填充颜色字符列的底色，DrawLith再在其上写出颜色名称
+		/// </summary>
+		/// <param name="g"></param>
+		private void SetBackColor( Graphics g )
+		{
+			if(Table==null||DrawingRows==null)return;
+
+			this.SelectedColorString();
+			for(int i=0;i<symbolColorString.Count;i++)
+			{
+				g.FillRectangle( new SolidBrush(GetLithColor((string)symbolColorString[i])),(RectangleF)symbolColorRect[i] );
+			}
 		}
 
 		#endregion	

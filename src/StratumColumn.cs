@@ -3,9 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.Collections;
 using System.Drawing.Design;
-using MixCsLibrary.ClassEx;
 using System.Drawing.Drawing2D;
-using MixCsLibrary.General;
 using System.Runtime.Serialization;
 using System.Text;
 

@@ -1,0 +1,91 @@
+using System.Drawing;
+using GeoGraphLibrary.Comparison;
+using Xunit;
+
+namespace GeoGraphLibrary.Comparison.Tests
+{
+	public class DrawingTests
+	{
+		[Fact]
+		public void CorrelationIsFilledBetweenTheWells()
+		{
+			Host host = new Host();
+			Template a = host.AddWell("A", 1000, 1100);
+			Template b = host.AddWell("B", 1000, 1100);
+			CsComparsion comp = new CsComparsion();
+			comp.compal.Add(new ComparsionInfo(b, 1020, 0));
+			comp.compal.Add(new ComparsionInfo(a, 1010, 0));
+			comp.compal.Add(new ComparsionInfo(a, 1030, 0));
+			comp.compal.Add(new ComparsionInfo(b, 1040, 0));
+			Assert.True(comp.NormalizePoints());
+			host.Diagram.CompCollection.Add(comp);
+			host.Load(200);
+
+			// The gap runs from x 15 to 35; at x 25 the fill spans y 60..100 (title 10, header 20).
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.Red.ToArgb(), Host.Pixel(bitmap, 25, 80).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 25, 55).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 25, 105).ToArgb());
+		}
+
+		[Fact]
+		public void LithologyStripIsFilledWithTheColourOfItsName()
+		{
+			Host host = new Host();
+			Template well = host.AddWell("A", 1000, 1100);
+			host.Answers["lith A"] = Host.Table("depth,yxdm,hyjb,kd,ysdm,CURRGB",
+				1000.0, "101", "2", 10.0, "红色", "",
+				1010.0, "101", "2", 10.0, "红色", "",
+				1020.0, "101", "2", 10.0, "红色", "");
+			host.AddColumn(well, new LithColumn(20), "lith", "lith {0}", "depth");
+			host.Load(200);
+
+			// The strip is x 15..19 of the lithology column; depths 1000..1020 are y 30..70.
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), Host.Pixel(bitmap, 16, 34).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 16, 75).ToArgb());
+		}
+
+		[Theory]
+		[InlineData(ExplainDrawMode.NormalDraw, false, false)]
+		[InlineData(ExplainDrawMode.FillDraw, true, true)]
+		[InlineData(ExplainDrawMode.WrapDraw, false, true)]
+		public void ExplanationModesDrawTheSymbol(ExplainDrawMode mode, bool at6, bool at9)
+		{
+			Host host = new Host();
+			Template well = host.AddWell("A", 1000, 1100);
+			well.CurrentHeaderHeight = 0;
+			host.Answers["explain A"] = Host.Table("qsjs,zzjs,jsjg", 1010.0, 1020.0, "油层");
+			ExplainColumn column = host.AddColumn(well, new ExplainColumn(20), "explain", "explain {0}", "qsjs");
+			column.DrawMode = mode;
+			host.Load(200);
+
+			// The interval is y 30..50; the symbol's upper half is green, a cell is 8 high.
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.Lime.ToArgb(), Host.Pixel(bitmap, 25, 32).ToArgb());
+			Assert.Equal(at6, Host.Pixel(bitmap, 25, 36).ToArgb() == Color.Lime.ToArgb());
+			Assert.Equal(at9, Host.Pixel(bitmap, 25, 39).ToArgb() == Color.Lime.ToArgb());
+		}
+
+		[Fact]
+		public void SymbolGroupsLoadFromAdditionalData()
+		{
+			Host host = new Host();
+			Template well = host.AddWell("A", 1000, 1100);
+			well.CurrentHeaderHeight = 0;
+			host.Answers["lith A"] = Host.Table("depth,yxdm,hyjb,kd,ysdm,CURRGB",
+				1000.0, "101", "2", 10.0, "红色", "",
+				1010.0, "101", "2", 10.0, "红色", "");
+			host.Answers["explain A"] = Host.Table("qsjs,zzjs,jsjg", 1010.0, 1020.0, "油层");
+			host.AddColumn(well, new LithColumn(20), "lith", "lith {0}", "depth");
+			ExplainColumn explain = host.AddColumn(well, new ExplainColumn(20), "explain", "explain {0}", "qsjs");
+			host.Load(200);
+
+			Assert.Equal(2, host.Queries.FindAll(q => q == "symbols").Count);
+			Assert.Equal("油层", ((CsSymbolLibrary.CsSymbol)Assert.Single(explain.SelSymbolAl)).ID);
+			// Lithology 101 is a blue band 0.8 high in the middle of each of five 4 mm rows.
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 25, 12).ToArgb());
+		}
+	}
+}
