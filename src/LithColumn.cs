@@ -68,8 +68,8 @@ namespace GeoGraphLibrary.Comparison
 		/// <param name="width"></param>
 		public LithColumn( float width ):base(width)
 		{	
-			this.stringFormat.Alignment=StringAlignment.Center;
-			this.stringFormat.LineAlignment=StringAlignment.Center;
+			this.stringFormatColor.Alignment=StringAlignment.Center;
+			this.stringFormatColor.LineAlignment=StringAlignment.Center;
 		}
 
 		#region ISerializable Members
@@ -246,10 +246,10 @@ namespace GeoGraphLibrary.Comparison
 					if(i==-1)
 					{
 						// For the first interval the top edge is set one depth step above row 0,
-						// using the depth difference rather than a converted Y. Example: rows at
-						// depth 100 and 102 give scaleDiff 2, so the top sits 2 units above row
-						// 0's Y.
-						nowY = nextY - scaleDiff;
+						// the depth difference converted by Scale as GetY does. Example: rows at
+						// depth 100 and 102 give scaleDiff 2, so at Scale 0.5 the top sits 4 mm
+						// above row 0's Y.
+						nowY = nextY - scaleDiff/owner.Scale;
 					}
 					else
 					{
@@ -1089,13 +1089,11 @@ namespace GeoGraphLibrary.Comparison
 		{
 			get
 			{
-				// Reported width excludes the colour strip, but the setter assigns the full column
-				// width, so a set followed by a get returns the value minus colorColumnWidth.
 				return Convert.ToDecimal(this.Width-this.colorColumnWidth);
 			}
 			set
 			{
-				this.Width=Convert.ToSingle(value);
+				this.Width=Convert.ToSingle(value)+this.colorColumnWidth;
 			}
 		}
 		#endregion

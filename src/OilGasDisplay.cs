@@ -199,7 +199,7 @@ namespace GeoGraphLibrary.Comparison
 				try
 				{
 					DataRow row = DrawingRows[i];
-					CsSymbol sym = group.SearchExplainSymbol(row["jsjg"].ToString());
+					CsSymbol sym = group.SearchOilGasSymbol(row["xsdm"].ToString());
 				
 					// Each distinct symbol is kept once, in first-seen order.
 					if(selSymbolAl.IndexOf(sym) < 0)

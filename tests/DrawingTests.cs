@@ -46,6 +46,26 @@ namespace GeoGraphLibrary.Comparison.Tests
 			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 16, 75).ToArgb());
 		}
 
+		[Fact]
+		public void FirstLithologyIntervalIsAsTallAsItsDepthStep()
+		{
+			Host host = new Host();
+			Template well = host.AddWell("A", 980, 1100);
+			well.CurrentHeaderHeight = 0;
+			host.Answers["lith A"] = Host.Table("depth,yxdm,hyjb,kd,ysdm,CURRGB",
+				1000.0, "101", "2", 10.0, "红色", "0.0.255",
+				1006.0, "101", "2", 10.0, "红色", "0.0.255");
+			LithColumn column = host.AddColumn(well, new LithColumn(20), "lith", "lith {0}", "depth");
+			column.LithFillColor = true;
+			host.Load(200);
+
+			// Row 0 is at y 50 (title 10, 20 m at Scale 0.5); the interval above it copies the
+			// 6 m step, 12 mm, so it starts at y 38.
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 28, 40).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 28, 36).ToArgb());
+		}
+
 		[Theory]
 		[InlineData(ExplainDrawMode.NormalDraw, false, false)]
 		[InlineData(ExplainDrawMode.FillDraw, true, true)]
