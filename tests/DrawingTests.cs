@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using GeoGraphLibrary.Comparison;
 using Xunit;
 
@@ -26,6 +27,28 @@ namespace GeoGraphLibrary.Comparison.Tests
 			Assert.Equal(Color.Red.ToArgb(), Host.Pixel(bitmap, 25, 80).ToArgb());
 			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 25, 55).ToArgb());
 			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 25, 105).ToArgb());
+		}
+
+		[Fact]
+		public void CurveBridgesANullAndWrapsItsPeakIntoTheTrack()
+		{
+			Host host = new Host();
+			Template well = host.AddWell("A", 1000, 1100);
+			well.CurrentHeaderHeight = 0;
+			host.Answers["curve GR A"] = Host.Table("depth,GR", 1000.0, 50.0, 1004.0, System.DBNull.Value,
+				1008.0, 50.0, 1012.0, 150.0, 1016.0, 150.0, 1030.0, 50.0);
+			CurveColumn column = host.AddColumn(well, new CurveColumn(40), "curve", "curve {0} {1}", "depth");
+			Curve gr = Host.AddCurve(column, "GR");
+			gr.LineWidth = CurveWidth.Fat;
+			gr.MoveCurvePeak = true;
+			host.Load(200);
+
+			// The track is x 15..55 from y 10 (1000 m); 50 is at x 35, and 150 wraps to x 35 as a
+			// dashed line from y 34 to 42. 1016 and 1030 are too far apart to be joined.
+			Bitmap bitmap = host.Draw();
+			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 35, 18).ToArgb());
+			Assert.Contains(Color.Blue.ToArgb(), Enumerable.Range(0, 28).Select(k => Host.Pixel(bitmap, 35, 34.5f + k * 0.25f).ToArgb()));
+			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 35, 48).ToArgb());
 		}
 
 		[Fact]
@@ -99,13 +122,17 @@ namespace GeoGraphLibrary.Comparison.Tests
 			host.Answers["explain A"] = Host.Table("qsjs,zzjs,jsjg", 1010.0, 1020.0, "油层");
 			host.AddColumn(well, new LithColumn(20), "lith", "lith {0}", "depth");
 			ExplainColumn explain = host.AddColumn(well, new ExplainColumn(20), "explain", "explain {0}", "qsjs");
+			host.Answers["oilgas A"] = Host.Table("qsjs,zzjs,xsdm", 1010.0, 1020.0, "5");
+			host.AddColumn(well, new OilGasDisplay(20), "oilgas", "oilgas {0}", "qsjs");
 			host.Load(200);
 
-			Assert.Equal(2, host.Queries.FindAll(q => q == "symbols").Count);
+			Assert.Equal(3, host.Queries.FindAll(q => q == "symbols").Count);
 			Assert.Equal("油层", ((CsSymbolLibrary.CsSymbol)Assert.Single(explain.SelSymbolAl)).ID);
-			// Lithology 101 is a blue band 0.8 high in the middle of each of five 4 mm rows.
+			// Lithology 101 is a blue band 0.8 high in the middle of each of five 4 mm rows; the
+			// oil-gas show at x 55..75 is a magenta cell 8 high from y 30.
 			Bitmap bitmap = host.Draw();
 			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 25, 12).ToArgb());
+			Assert.Equal(Color.Magenta.ToArgb(), Host.Pixel(bitmap, 65, 33).ToArgb());
 		}
 	}
 }

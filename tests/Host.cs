@@ -20,7 +20,7 @@ namespace GeoGraphLibrary.Comparison.Tests
 			"group E1 explain\nsymbol 油层 10 8 0\nrect 0 0 10 4 Lime\n" +
 			"group G1 oilgas\nsymbol 5 10 8 0\nrect 0 0 10 8 Magenta\n";
 
-		public readonly ComparisonTemplate Diagram = new ComparisonTemplate();
+		public ComparisonTemplate Diagram = new ComparisonTemplate();
 		public readonly Dictionary<string, DataTable> Answers = new Dictionary<string, DataTable>();
 		public readonly List<string> Queries = new List<string>();
 
@@ -56,6 +56,14 @@ namespace GeoGraphLibrary.Comparison.Tests
 			column.AdditionalData = "symbols";
 			template.Columns.Add(column);
 			return column;
+		}
+
+		public static Curve AddCurve(CurveColumn column, string field)
+		{
+			Curve curve = new Curve(field, field, "", field, 0, 100, Color.Blue,
+				System.Drawing.Drawing2D.DashStyle.Solid, CurveWidth.Thin, CurveType.BrokenLine, false, column);
+			column.AddCurve(curve);
+			return curve;
 		}
 
 		public void Load(float height)
