@@ -8,7 +8,8 @@ namespace GeoGraphLibrary.Comparison
 	{
 		/// <summary>
 		/// Fills the correlated interval between each two neighbouring wells of every
-		/// CsComparsion, from the right edge of the left well to the left edge of the right one.
+		/// CsComparsion, from the right edge of the left well to the left edge of the right one,
+		/// clipped to the bodies' band so that a scrolled interval stays out of the headers.
 		/// </summary>
 		private void DrawComparison(Graphics g)
 		{
@@ -48,8 +49,12 @@ namespace GeoGraphLibrary.Comparison
 						new PointF(x1, left.Template.GetAbsY(left.EndDepth))
 					};
 
+					GraphicsState state = g.Save();
+					g.IntersectClip(new RectangleF(x1,
+						left.Template.GetAbsY(left.Template.DrawingStartDepth), x2-x1, MaxCurrentHeightOfBody));
 					g.FillPolygon(brush, points);
 					g.DrawPolygon(new Pen(new SolidBrush(Color.Black), 1F/g.DpiY), points);
+					g.Restore(state);
 				}
 			}
 		}
