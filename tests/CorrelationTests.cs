@@ -79,7 +79,7 @@ namespace GeoGraphLibrary.Comparison.Tests
 			host.Diagram.CompCollection.Add(three);
 			host.Diagram.CompCollection.Add(Picks(a, 1010f, c, 1010f, b, 1010f));
 			host.Diagram.CompCollection.RemoveTemplate(a);
-			Assert.Equal(1, host.Diagram.CompCollection.Count);
+			Assert.Single(host.Diagram.CompCollection);
 			Assert.Equal("C:1010-0 B:1010-0", Intervals(host.Diagram.CompCollection[0]));
 		}
 	}
