@@ -55,9 +55,12 @@ namespace GeoGraphLibrary.Comparison.Example
 					}
 				}
 			}
-			foreach (CsComparsion c in diagram.CompCollection)
+			foreach (CsComparsion c in new System.Collections.ArrayList(diagram.CompCollection))
 			{
-				c.NormalizePoints();
+				if (!c.NormalizePoints())
+				{
+					diagram.CompCollection.Remove(c);
+				}
 			}
 
 			Load(diagram);
