@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -175,7 +176,7 @@ namespace GeoGraphLibrary.Comparison
 			public void PutAfter(int m, int n)
 			{
 				if ((m < 0) || (n < 0) ||
-					(m >= Count) || (n > Count) ||
+					(m >= Count) || (n >= Count) ||
 					(m == n))
 				{
 					return;
@@ -184,7 +185,7 @@ namespace GeoGraphLibrary.Comparison
 				ColumnBase c = this[m];
 				RemoveAt(m);
 
-				Insert(n, c);
+				Insert(m > n ? n+1 : n, c);
 			}
 
 			#endregion methods
@@ -286,7 +287,7 @@ namespace GeoGraphLibrary.Comparison
 			{
 				string format = "({0} >= {1}) and ({2} <= {3})";
 				string s;
-				s = string.Format(format, VScaleFieldName, start, VScaleFieldName, end);
+				s = string.Format(CultureInfo.InvariantCulture, format, VScaleFieldName, start, VScaleFieldName, end);
 				
 				drawingRows = table.Select(s, VScaleFieldName);
 			}

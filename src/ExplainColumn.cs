@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.Serialization;
@@ -131,12 +132,12 @@ namespace GeoGraphLibrary.Comparison
 				// window edges are still drawn. The select result is sorted by the scale field, so
 				// the last row of the first result and the first row of the second are the nearest
 				// ones.
-				DataRow[] rows = this.table.Select(string.Format("{0} < {1}", this.VScaleFieldName, start), this.VScaleFieldName);
+				DataRow[] rows = this.table.Select(string.Format(CultureInfo.InvariantCulture, "{0} < {1}", this.VScaleFieldName, start), this.VScaleFieldName);
 				if (rows.Length > 0)
 				{
 					start = Convert.ToSingle(rows[rows.Length-1][VScaleFieldName]);
 				}
-				rows = this.table.Select(string.Format("{0} > {1}", this.VScaleFieldName, end), this.VScaleFieldName);
+				rows = this.table.Select(string.Format(CultureInfo.InvariantCulture, "{0} > {1}", this.VScaleFieldName, end), this.VScaleFieldName);
 				if (rows.Length > 0)
 				{
 					end = Convert.ToSingle(rows[0][VScaleFieldName]);

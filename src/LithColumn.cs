@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Data;
+using System.Globalization;
 using System.ComponentModel;
 using System.Threading;
 using System.Runtime.Serialization;
@@ -184,11 +185,8 @@ namespace GeoGraphLibrary.Comparison
 					g.DrawString( str,this.fontColor,brushColor,tR,this.stringFormatColor );
 					// Each colour block draws a line at its top; the last block draws a line at
 					// its bottom as well, closing the strip.
-					if(i!=symbolColorString.Count-1)
-					{
-						g.DrawLine(new Pen(new SolidBrush(Color.Black),1/(float)g.DpiX) ,tR.X ,tR.Y,tR.X+tR.Width ,tR.Y );
-					}
-					else
+					g.DrawLine(new Pen(new SolidBrush(Color.Black),1/(float)g.DpiX) ,tR.X ,tR.Y,tR.X+tR.Width ,tR.Y );
+					if(i==symbolColorString.Count-1)
 					{
 						g.DrawLine(new Pen(new SolidBrush(Color.Black),1/(float)g.DpiX) ,tR.X ,tR.Y+tR.Height,tR.X+tR.Width ,tR.Y +tR.Height);
 					}
@@ -582,12 +580,12 @@ namespace GeoGraphLibrary.Comparison
 				// it and end to the shallowest row below it, so intervals that cross the view
 				// edges are still drawn. Before that, the base call runs once with the unwidened
 				// range.
-				DataRow[] rows=table.Select(string.Format("{0} < {1}",this.VScaleFieldName,start),this.VScaleFieldName);
+				DataRow[] rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} < {1}",this.VScaleFieldName,start),this.VScaleFieldName);
 				if(rows.Length>0)
 				{
 					start=Convert.ToSingle(rows[rows.Length-1][this.VScaleFieldName]);
 				}
-				rows=table.Select(string.Format("{0} > {1}",this.VScaleFieldName,end),this.VScaleFieldName);
+				rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} > {1}",this.VScaleFieldName,end),this.VScaleFieldName);
 				if(rows.Length>0)
 				{
 					end=Convert.ToSingle(rows[0][this.VScaleFieldName]);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Drawing;
 using System.Collections;
 using System.Drawing.Design;
@@ -133,7 +134,7 @@ namespace GeoGraphLibrary.Comparison
 			if(table != null)
 			{
 				//取当前范围的一条最近的，但是小于start的那条
-				DataRow[] neededRows = table.Select(string.Format("{0} < {1}",this.VScaleFieldName,start),
+				DataRow[] neededRows = table.Select(string.Format(CultureInfo.InvariantCulture,"{0} < {1}",this.VScaleFieldName,start),
 					this.VScaleFieldName);
 				
 				if(neededRows.Length > 0)
@@ -142,7 +143,7 @@ namespace GeoGraphLibrary.Comparison
 				}
 				
 				//取当前范围的一条最近的，但是大于end的那条
-				neededRows = table.Select(string.Format("{0} > {1}",this.VScaleFieldName,end),
+				neededRows = table.Select(string.Format(CultureInfo.InvariantCulture,"{0} > {1}",this.VScaleFieldName,end),
 					this.VScaleFieldName);
 				
 				if(neededRows.Length > 0)

@@ -129,8 +129,8 @@ namespace GeoGraphLibrary.Comparison
 					{					
 						
 						string sub = "";
-						byte[] temp_arry = System.Text.Encoding.Default.GetBytes(sta);						
-						char[] ch_arry = System.Text.Encoding.Default.GetChars(temp_arry);
+						byte[] temp_arry = System.Text.Encoding.Unicode.GetBytes(sta);						
+						char[] ch_arry = System.Text.Encoding.Unicode.GetChars(temp_arry);
 						// Runs of characters below 256 stay together as one piece, and every other
 						// character becomes its own piece. For example, "K1" followed by two wide
 						// characters gives three pieces.

@@ -44,14 +44,14 @@ namespace GeoGraphLibrary.Comparison
         public void PutAfter(int m, int n)
         {
 
-            if (m < 0 || n < 0 || m >= this.Count || n > this.Count || m == n)
+            if (m < 0 || n < 0 || m >= this.Count || n >= this.Count || m == n)
             {
                 return;
             }
 
             Template template = this[m];
             this.RemoveAt(m);
-            this.Insert(n, template);
+            this.Insert(m > n ? n + 1 : n, template);
         }
 
         #endregion

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using System.Data;
+using System.Globalization;
 
 namespace GeoGraphLibrary.Comparison
 {
@@ -366,6 +367,8 @@ namespace GeoGraphLibrary.Comparison
 								// 允许抽道?
 								if(!this.column.Owner.IsKeysTooFar(Convert.ToSingle(row1[this.column.VScaleFieldName]),Convert.ToSingle(this.column.DrawingRows[i+1][this.column.VScaleFieldName])))
 									row2=this.column.DrawingRows[i+1];
+								else
+									break;
 							}
 							else
 							{
@@ -440,8 +443,8 @@ namespace GeoGraphLibrary.Comparison
 		{
 			// The search looks only within BreakDepthInterval above the key, nearest row first,
 			// and returns null if every row in that window is null for this field. The key is
-			// written into the filter with the current culture's number format.
-			string filter=string.Format("{0} < {1} and {0} > {2}",column.VScaleFieldName,key,(key-column.Owner.BreakDepthInterval));
+			// written into the filter in the invariant number format.
+			string filter=string.Format(CultureInfo.InvariantCulture,"{0} < {1} and {0} > {2}",column.VScaleFieldName,key,(key-column.Owner.BreakDepthInterval));
 			DataRow[] rows=column.Table.Select(filter,column.VScaleFieldName+" desc");
 			for(int i=0;i<rows.Length;i++)
 			{
@@ -457,7 +460,7 @@ namespace GeoGraphLibrary.Comparison
 		/// <returns></returns>
 		private DataRow GetNextNonNullRow(float key)
 		{
-			string filter=string.Format("{0} > {1} and {0} < {2}",column.VScaleFieldName,key,(key+column.Owner.BreakDepthInterval));
+			string filter=string.Format(CultureInfo.InvariantCulture,"{0} > {1} and {0} < {2}",column.VScaleFieldName,key,(key+column.Owner.BreakDepthInterval));
 			DataRow[] rows=column.Table.Select(filter,column.VScaleFieldName);
 			for(int i=0;i<rows.Length;i++)
 			{
@@ -705,12 +708,12 @@ namespace GeoGraphLibrary.Comparison
 			// visible samples.
 			if(drawingRows!=null && drawingRows.Length>0)
 			{
-				DataRow[] rows=table.Select(string.Format("{0} < {1}",VScaleFieldName,start),VScaleFieldName);
+				DataRow[] rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} < {1}",VScaleFieldName,start),VScaleFieldName);
 				if(rows.Length>0)
 				{
 					start=Convert.ToSingle(rows[rows.Length-1][VScaleFieldName]);
 				}
-				rows=table.Select(string.Format("{0} > {1}",VScaleFieldName,end),VScaleFieldName);
+				rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} > {1}",VScaleFieldName,end),VScaleFieldName);
 				if(rows.Length>0)
 				{
 					end=Convert.ToSingle(rows[0][VScaleFieldName]);
@@ -736,10 +739,10 @@ namespace GeoGraphLibrary.Comparison
 				// The two rows that bracket the depth are found, and the nearer one is reported,
 				// with ties going to the row below. Nothing is shown if the pair is too far apart
 				// or if the nearer row's offset, divided by Scale, is larger than maxOffset.
-				DataRow[] rows=table.Select(string.Format("{0} <= {1}",VScaleFieldName,depth),VScaleFieldName+" desc");
+				DataRow[] rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} <= {1}",VScaleFieldName,depth),VScaleFieldName+" desc");
 				if(rows.Length>0)
 					row1=rows[0];
-				rows=table.Select(string.Format("{0} > {1}",VScaleFieldName,depth),VScaleFieldName);
+				rows=table.Select(string.Format(CultureInfo.InvariantCulture,"{0} > {1}",VScaleFieldName,depth),VScaleFieldName);
 				if(rows.Length>0)
 					row2=rows[0];
 				if(row1==null || row2==null)
@@ -764,7 +767,7 @@ namespace GeoGraphLibrary.Comparison
 				{
 					foreach(Curve curve in curves)
 					{
-						if(row[curve.FieldName]!=DBNull.Value)
+						if(table.Columns.Contains(curve.FieldName) && row[curve.FieldName]!=DBNull.Value)
 						{
 							info+=string.Format("\r\n{0}:{1}",curve.Name,row[curve.FieldName]);
 						}

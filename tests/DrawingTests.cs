@@ -35,8 +35,8 @@ namespace GeoGraphLibrary.Comparison.Tests
 			Host host = new Host();
 			Template well = host.AddWell("A", 1000, 1100);
 			well.CurrentHeaderHeight = 0;
-			host.Answers["curve GR A"] = Host.Table("depth,GR", 1000.0, 50.0, 1004.0, System.DBNull.Value,
-				1008.0, 50.0, 1012.0, 150.0, 1016.0, 150.0, 1030.0, 50.0);
+			host.Answers["curve GR A"] = Host.Table("depth,GR", 999.5, 50.0, 1000.0, 50.0, 1004.0, System.DBNull.Value,
+				1008.0, 50.0, 1012.0, 150.0, 1016.0, 150.0, 1020.0, System.DBNull.Value, 1030.0, 50.0, 1034.0, 50.0);
 			CurveColumn column = host.AddColumn(well, new CurveColumn(40), "curve", "curve {0} {1}", "depth");
 			Curve gr = Host.AddCurve(column, "GR");
 			gr.LineWidth = CurveWidth.Fat;
@@ -44,11 +44,15 @@ namespace GeoGraphLibrary.Comparison.Tests
 			host.Load(200);
 
 			// The track is x 15..55 from y 10 (1000 m); 50 is at x 35, and 150 wraps to x 35 as a
-			// dashed line from y 34 to 42. 1016 and 1030 are too far apart to be joined.
-			Bitmap bitmap = host.Draw();
+			// dashed line from y 34 to 42. 1016 and 1030 are too far apart to be joined across
+			// the null at 1020, but the line goes on from 1030 to 1034 (y 70..78). The row at
+			// 999.5 is searched from under a comma-decimal culture.
+			Bitmap bitmap = null;
+			Host.InCulture("de-DE", () => bitmap = host.Draw());
 			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 35, 18).ToArgb());
 			Assert.Contains(Color.Blue.ToArgb(), Enumerable.Range(0, 28).Select(k => Host.Pixel(bitmap, 35, 34.5f + k * 0.25f).ToArgb()));
 			Assert.Equal(Color.White.ToArgb(), Host.Pixel(bitmap, 35, 48).ToArgb());
+			Assert.Equal(Color.Blue.ToArgb(), Host.Pixel(bitmap, 35, 74).ToArgb());
 		}
 
 		[Fact]

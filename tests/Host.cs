@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using GeoGraphLibrary.Comparison;
 
 namespace GeoGraphLibrary.Comparison.Tests
@@ -94,6 +96,23 @@ namespace GeoGraphLibrary.Comparison.Tests
 		{
 			Color c = bitmap.GetPixel((int)(x * 96 / 25.4f), (int)(y * 96 / 25.4f));
 			return Color.FromArgb(c.R, c.G, c.B);
+		}
+
+		/// <summary>
+		/// Runs an action under the named culture, as on a host machine set to it.
+		/// </summary>
+		public static void InCulture(string name, Action action)
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 		}
 
 		/// <summary>

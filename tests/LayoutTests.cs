@@ -41,7 +41,7 @@ namespace GeoGraphLibrary.Comparison.Tests
 		}
 
 		[Fact]
-		public void PutAfterMovesToTheEndAndRefusesWhatItCannotMove()
+		public void PutAfterMovesAnItemBehindAnotherAndRefusesWhatItCannotMove()
 		{
 			Host host = new Host();
 			Template a = host.AddWell("A", 0, 10);
@@ -54,7 +54,10 @@ namespace GeoGraphLibrary.Comparison.Tests
 			wells.PutAfter(b, b);
 			wells.PutAfter(new Template(), b);
 			wells.PutAfter(0, 4);
+			wells.PutAfter(0, 3);
 			Assert.Equal(new[] { b, c, a }, wells.Cast<Template>());
+			wells.PutAfter(a, b);
+			Assert.Equal(new[] { b, a, c }, wells.Cast<Template>());
 
 			ColumnBase axis = a.Columns[0];
 			ColumnBase x = new StratumColumn(10);
@@ -66,7 +69,10 @@ namespace GeoGraphLibrary.Comparison.Tests
 			a.Columns.PutAfter(x, x);
 			a.Columns.PutAfter(new StratumColumn(10), y);
 			a.Columns.PutAfter(0, 4);
+			a.Columns.PutAfter(0, 3);
 			Assert.Equal(new[] { x, y, axis }, a.Columns.Cast<ColumnBase>());
+			a.Columns.PutAfter(axis, x);
+			Assert.Equal(new[] { x, axis, y }, a.Columns.Cast<ColumnBase>());
 			Assert.Equal(35f, a.Columns.GetWidth(9));
 		}
 

@@ -74,12 +74,28 @@ namespace GeoGraphLibrary.Comparison.Tests
 				1000.0, 1.0, 1004.0, 2.0, 1008.0, 3.0, 1012.0, 4.0, 1016.0, 5.0, 1020.0, 6.0);
 			CurveColumn column = host.AddColumn(well, new CurveColumn(40), "curve", "curve {0} {1}", "depth");
 			Host.AddCurve(column, "GR");
+			host.Answers["oilgas A"] = Host.Table("qsjs,zzjs,xsdm", 1000.0, 1002.0, "5", 1004.0, 1006.0, "5", 1014.0, 1016.0, "5");
+			OilGasDisplay shows = host.AddColumn(well, new OilGasDisplay(20), "oilgas", "oilgas {0}", "qsjs");
+			host.Answers["explain A"] = Host.Table("qsjs,zzjs,jsjg", 1000.0, 1002.0, "油层", 1014.0, 1016.0, "油层");
+			ExplainColumn explain = host.AddColumn(well, new ExplainColumn(20), "explain", "explain {0}", "qsjs");
+			host.Answers["lith A"] = Host.Table("depth,yxdm,hyjb,kd,ysdm,CURRGB",
+				1000.0, "101", "2", 10.0, "红色", "", 1014.0, "101", "2", 10.0, "红色", "");
+			LithColumn lith = host.AddColumn(well, new LithColumn(20), "lith", "lith {0}", "depth");
 			well.ResetColumnSourceTable();
 
 			well.ScrollDistance = 10;
 			well.ResetCurrentDrawingInfo(20);
 			Assert.Equal(new[] { 1004.0, 1008.0, 1012.0, 1016.0 },
 				column.DrawingRows.Select(r => (double)r["depth"]));
+
+			// 1002.5..1012.5 under a comma-decimal culture.
+			well.ScrollDistance = 5;
+			Host.InCulture("de-DE", () => well.ResetCurrentDrawingInfo(20));
+			Assert.Equal(new[] { 1000.0, 1004.0, 1008.0, 1012.0, 1016.0 },
+				column.DrawingRows.Select(r => (double)r["depth"]));
+			Assert.Equal(new[] { 1000.0, 1004.0, 1014.0 }, shows.DrawingRows.Select(r => (double)r["qsjs"]));
+			Assert.Equal(2, explain.DrawingRows.Length);
+			Assert.Equal(2, lith.DrawingRows.Length);
 		}
 	}
 }

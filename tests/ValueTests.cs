@@ -24,6 +24,9 @@ namespace GeoGraphLibrary.Comparison.Tests
 			CurveColumn column = LoadedCurves();
 
 			Assert.Equal("1000.00m\r\nGR:50\r\nSP:1.5", column.GetValueInfo(1000.6f, 5));
+			string info = null;
+			Host.InCulture("de-DE", () => info = column.GetValueInfo(1000.6f, 5));
+			Assert.Equal("1000,00m\r\nGR:50\r\nSP:1,5", info);
 		}
 
 		[Fact]
