@@ -557,7 +557,7 @@ namespace GeoGraphLibrary.Comparison
 	public class ComparsionInfoComparer: IComparer
 	{
 		private TemplateCollection templates = null;
-		public ComparsionInfoComparer(TemplateCollection templates):base()
+		public ComparsionInfoComparer(TemplateCollection templates)
 		{
 			this.templates = templates;
 		}

@@ -1026,11 +1026,11 @@ namespace GeoGraphLibrary.Comparison
 			float lastValue=0;
 			if(left<1)
 			{
-				lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),-lastPow));
+				lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),-lastPow));
 			}
 			else
 			{
-				lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),0));
+				lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),0));
 			}
 			// 左边界值在它左边下界线之间的百分比
 			float precent=left/lastValue;
@@ -1061,9 +1061,9 @@ namespace GeoGraphLibrary.Comparison
 						precent=Convert.ToSingle(Math.Round(lastValue*(unit+1),-lastPow-1));
 						lastPow=this.FloorLog10(precent);
 						if(precent<1)
-							lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),-lastPow));
+							lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),-lastPow));
 						else
-							lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),0));
+							lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),0));
 					}
 
 					this.logLineUnits.Add(precent);
@@ -1083,7 +1083,7 @@ namespace GeoGraphLibrary.Comparison
 						// 取得下一个刻度线
 						precent=Convert.ToSingle(Math.Round(lastValue*(unit+1),0));
 						lastPow=this.FloorLog10(precent);
-						lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),0));
+						lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),0));
 					}
 
 					this.logLineUnits.Add(precent);
@@ -1102,12 +1102,12 @@ namespace GeoGraphLibrary.Comparison
 				if(defValue2<1)
 				{
 					defValue2=Convert.ToSingle(Math.Round(defValue2,-lastPow));
-					lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),-lastPow));
+					lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),-lastPow));
 				}
 				else
 				{
 					defValue2=Convert.ToSingle(Math.Round(defValue2,0));
-					lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,(float)lastPow),0));
+					lastValue=Convert.ToSingle(Math.Round(Math.Pow(10,lastPow),0));
 				}
 				this.logLineUnits.Add(defValue2);
 				defValue2+=lastValue;
@@ -1233,7 +1233,7 @@ namespace GeoGraphLibrary.Comparison
 				this.leftValue=value;
 				// The log bound is kept in step with the value whatever the mode; a value of zero
 				// or less gives a non-finite result.
-				this.leftLogValue=Convert.ToSingle(Math.Log10((float)value));
+				this.leftLogValue=Convert.ToSingle(Math.Log10(value));
 				if(this.coordinateType==CoordinateType.Logarithmic)
 				{
 					// In log mode every curve shares the column's range, so a change is pushed to
@@ -1261,7 +1261,7 @@ namespace GeoGraphLibrary.Comparison
 			set
 			{
 				this.rightValue=value;
-				this.rightLogValue=Convert.ToSingle(Math.Log10((float)value));
+				this.rightLogValue=Convert.ToSingle(Math.Log10(value));
 				if(this.coordinateType==CoordinateType.Logarithmic)
 				{
 					foreach(Curve curve in this.curves)

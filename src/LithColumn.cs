@@ -156,7 +156,7 @@ namespace GeoGraphLibrary.Comparison
 			{
 				// A colour strip at least as wide as the column is cut to one fifth of the column
 				// width, and this change is kept in the field.
-				this.colorColumnWidth=(float)(this.Width/5);
+				this.colorColumnWidth=this.Width/5;
 			}
 			g.DrawLine( this.borderPen,this.colorColumnWidth,0,this.colorColumnWidth,this.owner.CurrentBodyHeight);
 
@@ -185,10 +185,10 @@ namespace GeoGraphLibrary.Comparison
 					g.DrawString( str,this.fontColor,brushColor,tR,this.stringFormatColor );
 					// Each colour block draws a line at its top; the last block draws a line at
 					// its bottom as well, closing the strip.
-					g.DrawLine(new Pen(new SolidBrush(Color.Black),1/(float)g.DpiX) ,tR.X ,tR.Y,tR.X+tR.Width ,tR.Y );
+					g.DrawLine(new Pen(new SolidBrush(Color.Black),1/g.DpiX) ,tR.X ,tR.Y,tR.X+tR.Width ,tR.Y );
 					if(i==symbolColorString.Count-1)
 					{
-						g.DrawLine(new Pen(new SolidBrush(Color.Black),1/(float)g.DpiX) ,tR.X ,tR.Y+tR.Height,tR.X+tR.Width ,tR.Y +tR.Height);
+						g.DrawLine(new Pen(new SolidBrush(Color.Black),1/g.DpiX) ,tR.X ,tR.Y+tR.Height,tR.X+tR.Width ,tR.Y +tR.Height);
 					}
 				}
 			}
@@ -311,7 +311,7 @@ namespace GeoGraphLibrary.Comparison
 					if(scaleDiff<=this.intervalLith)
 					{
 						g.FillRectangle(brush,symbolR.X,symbolR.Y,symbolR.Width,symbolR.Height);
-						g.DrawRectangle(new Pen(Color.Black,1/(float)g.DpiX),symbolR.X,symbolR.Y,Convert.ToSingle(drNext["kd"]),symbolR.Height);
+						g.DrawRectangle(new Pen(Color.Black,1/g.DpiX),symbolR.X,symbolR.Y,Convert.ToSingle(drNext["kd"]),symbolR.Height);
 						//按最小间隔绘制
 						if(nextY-nowY<=symbolHeight)
 						{
@@ -422,11 +422,11 @@ namespace GeoGraphLibrary.Comparison
 						// Example: a span of 5 with intervalLith 2 gives 3 sub-rows. An
 						// intervalLith of zero or less never reaches here, because every span then
 						// passes the test above.
-						valueInterval=(int)Math.Ceiling((double)(scaleDiff/this.intervalLith));
+						valueInterval=(int)Math.Ceiling(scaleDiff/this.intervalLith);
 
 						// Sub-row height in page units, rounded to two decimals, so the last
 						// sub-row may end slightly off the next row's Y.
-						float adjoinHeight=(float)Math.Round((double)((nextY-nowY)/valueInterval),2);
+						float adjoinHeight=(float)Math.Round((nextY-nowY)/valueInterval,2);
 
 						for(int k=0;k<valueInterval;k++)
 						{
@@ -434,7 +434,7 @@ namespace GeoGraphLibrary.Comparison
 								,Convert.ToSingle(drNext["kd"]),adjoinHeight);
 					
 							g.FillRectangle(brush,symbolR.X,symbolR.Y,symbolR.Width,symbolR.Height);
-							g.DrawRectangle(new Pen(Color.Black,1/(float)g.DpiX),symbolR.X,symbolR.Y,Convert.ToSingle(drNext["kd"]),symbolR.Height);
+							g.DrawRectangle(new Pen(Color.Black,1/g.DpiX),symbolR.X,symbolR.Y,Convert.ToSingle(drNext["kd"]),symbolR.Height);
 
 							//按最小间隔绘制
 							if(adjoinHeight<=symbolHeight)
@@ -911,7 +911,7 @@ namespace GeoGraphLibrary.Comparison
 			float tOffsetWidth=this.colorColumnWidth;
 			if(this.colorColumnWidth>=this.Width)
 			{
-				tOffsetWidth=(float)(this.Width/5);
+				tOffsetWidth=this.Width/5;
 			}
 
 

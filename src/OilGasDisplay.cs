@@ -164,7 +164,7 @@ namespace GeoGraphLibrary.Comparison
 			DataTable dataTableCurveType;
 
 			//调用委托方法由外部获取曲线类型数据
-			dataTableCurveType = this.owner.RetrieveDataTable((ColumnBase)this, this.AdditionalData);
+			dataTableCurveType = this.owner.RetrieveDataTable(this, this.AdditionalData);
 
 			if (dataTableCurveType != null && dataTableCurveType.Rows.Count > 0)
 			{

@@ -119,8 +119,8 @@ namespace GeoGraphLibrary.Comparison
 					// that top to the stored depth.
 					up_depth_true = up_depth_convert - change;
 				
-					float start = owner.GetY(Convert.ToSingle(up_depth_true));
-					float end = owner.GetY(Convert.ToSingle(up_depth_convert));
+					float start = owner.GetY(up_depth_true);
+					float end = owner.GetY(up_depth_convert);
 
                     Pen pen = new Pen(Color.Black,1/g.DpiX);
 					ArrayList chs = new ArrayList();
@@ -129,8 +129,7 @@ namespace GeoGraphLibrary.Comparison
 					{					
 						
 						string sub = "";
-						byte[] temp_arry = System.Text.Encoding.Unicode.GetBytes(sta);						
-						char[] ch_arry = System.Text.Encoding.Unicode.GetChars(temp_arry);
+						char[] ch_arry = sta.ToCharArray();
 						// Runs of characters below 256 stay together as one piece, and every other
 						// character becomes its own piece. For example, "K1" followed by two wide
 						// characters gives three pieces.

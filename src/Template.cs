@@ -130,12 +130,11 @@ namespace GeoGraphLibrary.Comparison
                 g.DrawRectangle(pen, 0, 0, rect.Width, rect.Height);
                 g.TranslateTransform(0, TitleHeight);
                 columns.Draw(g);
-                g.TranslateTransform(0, 0 - TitleHeight);
+                g.TranslateTransform(0, -TitleHeight);
             }
             else
             {
                 columns.Draw(g);
-                return;
             }
         }
 
