@@ -403,7 +403,7 @@ namespace GeoGraphLibrary.Comparison
 				x=Convert.ToSingle(val);
 				
 				float realWidth=0f;
-				float restrainedLeftValue=0f;
+				float logValue=0f;
 				switch(this.column.CoordinateType)
 				{
 				case (CoordinateType.Linear):
@@ -421,8 +421,8 @@ namespace GeoGraphLibrary.Comparison
 					// In log mode all curves share the column's range. For example, with a width
 					// of 40 and a range of 1..100 (log values 0..2), the value 10 maps to x=20.
 					realWidth=this.column.Width/(this.column.RightLogValue-this.column.LeftLogValue);
-					restrainedLeftValue=Convert.ToSingle(Math.Log10(x));
-					x=(restrainedLeftValue-this.column.LeftLogValue)*realWidth;
+					logValue=Convert.ToSingle(Math.Log10(x));
+					x=(logValue-this.column.LeftLogValue)*realWidth;
 					break;
 				}
 			}

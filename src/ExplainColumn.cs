@@ -97,8 +97,8 @@ namespace GeoGraphLibrary.Comparison
 						{
 							if (j == repeat)
 							{
-								float width = (zzjs-qsjs)-this.symbolHeight*(repeat-1);
-								rc = new RectangleF(0, qsjs+this.symbolHeight*(repeat-1), this.Width, width);
+								float height = (zzjs-qsjs)-this.symbolHeight*(repeat-1);
+								rc = new RectangleF(0, qsjs+this.symbolHeight*(repeat-1), this.Width, height);
 								// The shortened last cell is drawn with mode 1, while the full
 								// cells use mode 0. An interval that is an exact multiple still
 								// ends with a full-height cell in mode 1.
@@ -150,11 +150,11 @@ namespace GeoGraphLibrary.Comparison
 		public override void SetSourceTable()
 		{
 			base.SetSourceTable();				
-			DataTable table =  this.owner.RetrieveDataTable(this, AdditionalData);
-			if (table != null && table.Rows.Count > 0)
+			DataTable symbolTable =  this.owner.RetrieveDataTable(this, AdditionalData);
+			if (symbolTable != null && symbolTable.Rows.Count > 0)
 			{
 				// The first cell of the first row holds the serialized symbol group.
-				byte[] bts = (byte[])table.Rows[0][0];
+				byte[] bts = (byte[])symbolTable.Rows[0][0];
 				this.group.Deserialize(bts, null);
 			}
 			else

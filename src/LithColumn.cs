@@ -213,7 +213,7 @@ namespace GeoGraphLibrary.Comparison
 					}
 					
 					//获取颜色
-					Color brushColor=Color.Transparent;
+					Color fillColor=Color.Transparent;
 					//取岩性颜色
 					string[] stringColor=null;
 					if(this.lithFillColor && drNext["CURRGB"]!=DBNull.Value)
@@ -224,10 +224,10 @@ namespace GeoGraphLibrary.Comparison
 						//如果有加颜色显示，并且颜色字符串符合有效性检验时，设置画刷颜色
 						if(stringColor.Length==3)
 						{			
-							brushColor=Color.FromArgb(Convert.ToInt32(stringColor[0]),Convert.ToInt32(stringColor[1]),Convert.ToInt32(stringColor[2]));
+							fillColor=Color.FromArgb(Convert.ToInt32(stringColor[0]),Convert.ToInt32(stringColor[1]),Convert.ToInt32(stringColor[2]));
 						}					
 					}
-					SolidBrush brush=new SolidBrush(brushColor);
+					SolidBrush brush=new SolidBrush(fillColor);
 
 					float scaleDiff=0;
 					if(i==-1)
@@ -840,16 +840,16 @@ namespace GeoGraphLibrary.Comparison
 						if( symbol.HorizontalIntervalEqual )
 						{
 							//符号外接矩形
-							RectangleF symbbolCanvasSize=new RectangleF(0,0,symbol.CanvasSize.Width,symbol.CanvasSize.Height);
+							RectangleF symbolCanvasSize=new RectangleF(0,0,symbol.CanvasSize.Width,symbol.CanvasSize.Height);
 
 							//岩性柱外宽
 							float colWidth= Convert.ToSingle(dr["kd"]);
 
 							//获取比例因子，取<=1的
 							//高度上的比例因子
-							float ScaleH=this.symbolHeight / symbbolCanvasSize.Height;	
+							float ScaleH=this.symbolHeight / symbolCanvasSize.Height;	
 							//宽度上的比例因子
-							float ScaleW=colWidth / symbbolCanvasSize.Width;
+							float ScaleW=colWidth / symbolCanvasSize.Width;
 							//针对单个岩性柱的显示位置，均分水平方向上所有的图元
 							//实例化处理的对象为符号复件
 							CsEntityCollection csEntitiesH=null;
@@ -919,7 +919,7 @@ namespace GeoGraphLibrary.Comparison
 			string next="";
 			float nowY=0;
 			float nextY=0;
-			float scaleDiff=0;
+			float topY=0;
 			RectangleF layRectangleF=RectangleF.Empty;			
 
 			// Walks consecutive row pairs and merges runs with the same ysdm into one block; a
@@ -936,7 +936,7 @@ namespace GeoGraphLibrary.Comparison
 					if(i==0)
 					{
 						//获取颜色
-						scaleDiff=nowY;
+						topY=nowY;
 						if(drNext["ysdm"]!=DBNull.Value)
 						{
 							now=drNext["ysdm"].ToString();
@@ -959,10 +959,10 @@ namespace GeoGraphLibrary.Comparison
 					{
 						//绘制前一记录表中db中ycdm[]数据
 						this.symbolColorString.Add(now);
-						layRectangleF=new RectangleF(0,scaleDiff,tOffsetWidth,nowY-scaleDiff);
+						layRectangleF=new RectangleF(0,topY,tOffsetWidth,nowY-topY);
 						this.symbolColorRect.Add(layRectangleF);
 
-						scaleDiff=nowY;
+						topY=nowY;
 						if(drNext["ysdm"]!=DBNull.Value)
 						{
 							now=drNext["ysdm"].ToString();
@@ -977,7 +977,7 @@ namespace GeoGraphLibrary.Comparison
 					if(i==this.DrawingRows.Length-2)
 					{
 						this.symbolColorString.Add(now);
-						layRectangleF=new RectangleF(0,scaleDiff,tOffsetWidth,nextY-scaleDiff);
+						layRectangleF=new RectangleF(0,topY,tOffsetWidth,nextY-topY);
 						this.symbolColorRect.Add(layRectangleF);
 					}				
 				}

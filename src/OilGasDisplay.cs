@@ -161,17 +161,17 @@ namespace GeoGraphLibrary.Comparison
 		{
 			base.SetSourceTable();
 
-			DataTable dataTableCurveType;
+			DataTable symbolTable;
 
-			//调用委托方法由外部获取曲线类型数据
-			dataTableCurveType = this.owner.RetrieveDataTable(this, this.AdditionalData);
+			//调用委托方法由外部获取符号组数据
+			symbolTable = this.owner.RetrieveDataTable(this, this.AdditionalData);
 
-			if (dataTableCurveType != null && dataTableCurveType.Rows.Count > 0)
+			if (symbolTable != null && symbolTable.Rows.Count > 0)
 			{
 				// The first cell of the first row must hold the serialized symbol group as a byte
 				// array; no rows clears the group.
-				byte[] BA = (byte[])dataTableCurveType.Rows[0][0];
-				group.Deserialize(BA,null);
+				byte[] data = (byte[])symbolTable.Rows[0][0];
+				group.Deserialize(data,null);
 			}
 			else
 			{

@@ -111,16 +111,16 @@ namespace GeoGraphLibrary.Comparison
 					
 				
 					
-					float up_depth_convert = Convert.ToSingle(row["dcdjsd"].ToString());
-					float up_depth_true;
-					float change = Convert.ToSingle(row["dcdchd"].ToString());
+					float bottom_depth = Convert.ToSingle(row["dcdjsd"].ToString());
+					float top_depth;
+					float thickness = Convert.ToSingle(row["dcdchd"].ToString());
 
 					// The top depth is the layer's depth minus its thickness; the name spans from
 					// that top to the stored depth.
-					up_depth_true = up_depth_convert - change;
+					top_depth = bottom_depth - thickness;
 				
-					float start = owner.GetY(up_depth_true);
-					float end = owner.GetY(up_depth_convert);
+					float start = owner.GetY(top_depth);
+					float end = owner.GetY(bottom_depth);
 
                     Pen pen = new Pen(Color.Black,1/g.DpiX);
 					ArrayList chs = new ArrayList();

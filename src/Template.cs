@@ -95,21 +95,21 @@ namespace GeoGraphLibrary.Comparison
 
         public void Draw(Graphics g)
         {
-            bool flag = false;
+            bool drawTitle = false;
             if (HypoTemplate == null || !HypoTemplate.IsPrinting)
             {
-                flag = true;
+                drawTitle = true;
             }
             else
             {
                 if (HypoTemplate.PagingOutput ||
                         HypoTemplate.CurrentPageNo == 1)
                 {
-                    flag = true;
+                    drawTitle = true;
                 }
             }
 
-            if (flag)
+            if (drawTitle)
             {
                 pen.Color = BorderColor;
                 RectangleF rect = new RectangleF(
@@ -177,13 +177,13 @@ namespace GeoGraphLibrary.Comparison
 
                 // 提取曲线数据
                 DataTable table = null;
-                CurveColumn column2 = (CurveColumn)list[0];
+                CurveColumn firstColumn = (CurveColumn)list[0];
                 if (fieldNameList.Count > 0)
                 {
                     string fieldNames = "";
                     foreach (string fieldName in fieldNameList)
                     {
-                        if (column2.MultiSource)
+                        if (firstColumn.MultiSource)
                         {
                             fieldNames += "a." + fieldName + ",";
                         }
@@ -195,16 +195,16 @@ namespace GeoGraphLibrary.Comparison
                     fieldNames = fieldNames.TrimEnd(new char[] { ',' });
 
                     table = this.RetrieveDataTable(this, string.Format(
-                                column2.SqlFormatString,
+                                firstColumn.SqlFormatString,
                                 fieldNames, this.JH, this.StartDepth, this.EndDepth));
                     if (table != null)
                     {
-                        if (column2.TableName != null && column2.TableName.Trim() != "")
+                        if (firstColumn.TableName != null && firstColumn.TableName.Trim() != "")
                         {
-                            table.TableName = column2.TableName.Trim();
+                            table.TableName = firstColumn.TableName.Trim();
                         }
                         table.PrimaryKey = new DataColumn[] { 
-                                table.Columns[column2.VScaleFieldName] };
+                                table.Columns[firstColumn.VScaleFieldName] };
                     }
                 }
                 foreach (CurveColumn column in list)
@@ -267,18 +267,18 @@ namespace GeoGraphLibrary.Comparison
                 return;
             }
 
-            DataColumn c3 = new DataColumn(table.Columns[1].ColumnName,
+            DataColumn newColumn = new DataColumn(table.Columns[1].ColumnName,
                                     table.Columns[1].DataType);
-            c3.AllowDBNull = true;
-            column.Table.Columns.Add(c3);
+            newColumn.AllowDBNull = true;
+            column.Table.Columns.Add(newColumn);
 
             table.PrimaryKey = new DataColumn[] { table.Columns[0] };
             foreach (DataRow row in column.Table.Rows)
             {
-                DataRow row2 = table.Rows.Find(row[column.VScaleFieldName]);
-                if (row2 != null)
+                DataRow sourceRow = table.Rows.Find(row[column.VScaleFieldName]);
+                if (sourceRow != null)
                 {
-                    row[c3.ColumnName] = row2[1];
+                    row[newColumn.ColumnName] = sourceRow[1];
                 }
             }
         }
@@ -292,16 +292,16 @@ namespace GeoGraphLibrary.Comparison
             ArrayList list = new ArrayList();
             foreach (ColumnBase column in this.columns)
             {
-                bool flag = false;
+                bool listed = false;
                 foreach (ColumnBase column2 in list)
                 {
                     if (column.Name == column2.Name)
                     {
-                        flag = true;
+                        listed = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!listed)
                 {
                     list.Add(column);
                 }
@@ -313,11 +313,11 @@ namespace GeoGraphLibrary.Comparison
 
             // 设置当前显示上边界处的刻度线标志
             this.CurrentHScaleLineNo = 0;
-            float num1 = this.StartDepth;
-            float num2 = this.StartDepth + this.ScrollDistance * this.Scale;
-            while (num1 < num2)
+            float lineDepth = this.StartDepth;
+            float topDepth = this.StartDepth + this.ScrollDistance * this.Scale;
+            while (lineDepth < topDepth)
             {
-                num1 += KeyIntervalH1;
+                lineDepth += KeyIntervalH1;
                 if (this.CurrentHScaleLineNo == this.KeyIntervalH2)
                 {
                     this.CurrentHScaleLineNo = 1;
@@ -333,7 +333,7 @@ namespace GeoGraphLibrary.Comparison
             }
 
             // 设置当前Body高度余量
-            this.BodyCutHeight = (num1 - num2) / this.Scale;
+            this.BodyCutHeight = (lineDepth - topDepth) / this.Scale;
 
             // 设置开始绘制深度和结束绘制深度
             this.DrawingStartDepth = this.StartDepth 
