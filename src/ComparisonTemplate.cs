@@ -16,11 +16,6 @@ namespace GeoGraphLibrary.Comparison
 
 		private TemplateCollection templates = new TemplateCollection();
 
-		#endregion members
-	
-	
-		#region members
-
 		private bool landscape = false;
 		private Margins margins = new Margins();
 		private PaperKind paperKind = PaperKind.A4;

@@ -643,7 +643,7 @@ namespace GeoGraphLibrary.Comparison
 		}
 
 		#region ----- 绘制 -----
-		#region private void DrawHeader(Grahpics g)
+		#region protected override void DrawHeader(Graphics g)
 		/// <summary>
 		/// 绘制列头
 		/// </summary>
@@ -669,7 +669,7 @@ namespace GeoGraphLibrary.Comparison
 		}
 		#endregion
 
-		#region private void DrawBody(Grahpics g)
+		#region protected override void DrawBody(Graphics g)
 		/// <summary>
 		/// 绘制列主体
 		/// </summary> 
